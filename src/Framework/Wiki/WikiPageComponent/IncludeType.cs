@@ -1,0 +1,9 @@
+namespace QuaviTix.Wiki
+{
+    enum IncludeType
+    {
+        ScriptFile,
+        ScriptBlock,
+        Stylesheet
+    }
+}
