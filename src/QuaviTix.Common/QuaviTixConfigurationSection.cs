@@ -83,4 +83,25 @@ namespace QuaviTix.Common
             return ((WikiMappingsElement)element).Name;
         }
     }
+
+    internal class WikiMappingsElement : ConfigurationElement
+    {
+        [ConfigurationProperty("name", IsRequired = true, IsKey = true)]
+        public string Name
+        {
+            get { return (string)base["name"]; }
+        }
+
+        [ConfigurationProperty("urlPrefix", IsRequired = true)]
+        public string UrlPrefix
+        {
+            get { return (string)base["urlPrefix"]; }
+        }
+
+        [ConfigurationProperty("mapTo", IsRequired = true)]
+        public string MapTo
+        {
+            get { return (string)base["mapTo"]; }
+        }
+    }
 }

@@ -1,10 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Web.UI;
+using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
+using QuaviTix.Common;
+using QuaviTix.Common.Exceptions;
 using QuaviTix.Data;
 using QuaviTix.Data.Wiki;
+using QuaviTix.Wiki.Templates;
 
 namespace QuaviTix.Wiki.Views
 {
@@ -99,6 +104,48 @@ namespace QuaviTix.Wiki.Views
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// Builds the layout template with a line of information, the content and the buttons given
+		/// </summary>
+		protected Control GetLayoutControls( PageContent content, string information, IList<WikiControlButton> buttons )
+		{
+			Control layoutControl = new Control();
+
+			ITemplate layout = controlSettings.LayoutTemplate ?? new WikiDefaultLayoutTemplate();
+			layout.InstantiateIn( layoutControl );
+
+			Control contentPlaceHolder = layoutControl.FindControlRecursive( WikiController.CONTENT_CONTROL_ID );
+			if ( contentPlaceHolder == null ) throw new MissingControlException( WikiController.CONTENT_CONTROL_ID, null, "layout template" );
+
+			Control controlsPlaceHolder = layoutControl.FindControlRecursive( WikiController.CONTROLS_CONTROL_ID );
+			if ( controlsPlaceHolder == null ) throw new MissingControlException( WikiController.CONTROLS_CONTROL_ID, null, "layout template" );
+
+			contentPlaceHolder.Controls.Add( new HtmlGenericControl( "p" ) { ID = WikiController.REVISION_INFO_CONTROL_ID, InnerText = information } );
+			GetContentControls( content, contentPlaceHolder );
+
+			for ( int i = 0; i < buttons.Count; i++ )
+			{
+				if ( i != 0 )
+					controlsPlaceHolder.Controls.Add( new Literal() { Text = WikiController.BUTTON_SPACER } );
+
+				controlsPlaceHolder.Controls.Add( buttons[i].RootControl );
+			}
+
+			return layoutControl;
+		}
+
+		/// <summary>
+		/// Creates a button from the button template
+		/// </summary>
+		protected WikiControlButton GetButton( string text, EventHandler click )
+		{
+			WikiControlButton button = WikiControlButton.GetFromTemplate( controlSettings.ButtonTemplate );
+			button.ButtonControl.Text = text;
+			button.ButtonControl.Click += click;
+
+			return button;
 		}
 	}
 }

@@ -5,7 +5,7 @@ namespace QuaviTix.Common
 {
     internal static class WebUtilities
     {
-        public static Control FindControlRecursive(Control baseControl, string controlID)
+        public static Control FindControlRecursive(this Control baseControl, string controlID)
         {
             if (String.IsNullOrEmpty(controlID))
                 throw new ArgumentNullException("controlID");
