@@ -1,0 +1,32 @@
+#!/usr/bin/env bash
+# Prepares the wiki database for the tests and the example site: installs and starts PostgreSQL where
+# needed, creates the login and a fresh database, and loads src/Database/QuaviTixWiki.sql into it.
+# The login and database are those of the connection strings in tests/QuaviTix.Tests/App.config and
+# example/web.config.
+set -euo pipefail
+cd "$(dirname "$0")/.."
+DB_NAME=${DB_NAME:-quavitix} DB_USER=${DB_USER:-quavitix} DB_PASSWORD=${DB_PASSWORD:-quavitix}
+
+scripts/install-packages.sh postgresql
+
+as_postgres() {
+    if [ "$(id -u)" = 0 ]; then runuser -u postgres -- "$@"; else sudo -u postgres "$@"; fi
+}
+
+read -r version cluster status _ < <(pg_lsclusters -h | head -n 1)
+if [ "$status" != online ]; then
+    if [ "$(id -u)" = 0 ]; then pg_ctlcluster "$version" "$cluster" start; else sudo pg_ctlcluster "$version" "$cluster" start; fi
+fi
+
+as_postgres psql -q -v ON_ERROR_STOP=1 <<SQL
+DO \$\$ BEGIN
+    IF NOT EXISTS (SELECT FROM pg_roles WHERE rolname = '$DB_USER') THEN
+        CREATE ROLE $DB_USER LOGIN PASSWORD '$DB_PASSWORD';
+    END IF;
+END \$\$;
+DROP DATABASE IF EXISTS $DB_NAME WITH (FORCE);
+CREATE DATABASE $DB_NAME OWNER $DB_USER;
+SQL
+
+PGPASSWORD=$DB_PASSWORD psql -q -v ON_ERROR_STOP=1 -h 127.0.0.1 -U "$DB_USER" -d "$DB_NAME" -f src/Database/QuaviTixWiki.sql
+echo "Database $DB_NAME loaded"
