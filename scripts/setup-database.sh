@@ -13,7 +13,7 @@ as_postgres() {
     if [ "$(id -u)" = 0 ]; then runuser -u postgres -- "$@"; else sudo -u postgres "$@"; fi
 }
 
-read -r version cluster status _ < <(pg_lsclusters -h | head -n 1)
+read -r version cluster _ status _ < <(pg_lsclusters -h | head -n 1)
 if [ "$status" != online ]; then
     if [ "$(id -u)" = 0 ]; then pg_ctlcluster "$version" "$cluster" start; else sudo pg_ctlcluster "$version" "$cluster" start; fi
 fi
