@@ -100,9 +100,9 @@ namespace QuaviTix.Tests
         {
             var browser = CreateSite(false);
 
-            Edit(browser, "Edited", "<p>Back to <a href=\"javascript:void(0);\" pageid=\"1\">this page</a></p>");
+            Edit(browser, "Edited", "<p>Back to <a href=\"javascript:void(0);\" pageid=\"1\">this page</a> or <a href=\"javascript:void(0);\" pageid=\"1\" target=\"_blank\">a new window</a></p>");
             Assert.Equal("Edited", Title(browser));
-            Assert.Contains("<p>Back to <a href=\"/wiki/Default\">this page</a></p>", browser.Html);
+            Assert.Contains("<p>Back to <a href=\"/wiki/Default\">this page</a> or <a href=\"/wiki/Default\" target=\"_blank\">a new window</a></p>", browser.Html);
 
             Edit(browser, "Cancelled", "<p>Cancelled</p>", "Cancel");
             Assert.Equal("Edited", Title(browser.Get("wiki/")));

@@ -65,9 +65,9 @@ namespace QuaviTix.Wiki
 
 		#region Regex fields
 
-		static readonly Regex clientSplitPattern = new Regex( @"(<a +href="".+"" +pageid=""\d+"">.+</a>)|(<a +href="".+"" +pageid=""\d+"" +target="".+"">.+</a>)", RegexOptions.Compiled );
+		static readonly Regex clientSplitPattern = new Regex( @"(<a +href=""[^""]+"" +pageid=""\d+"">.+?</a>)|(<a +href=""[^""]+"" +pageid=""\d+"" +target=""[^""]+"">.+?</a>)", RegexOptions.Compiled );
 
-		static readonly Regex clientLinkPattern = new Regex( @"<a +href="".+"" +pageid=""(?<pageid>\d+)""( +target=""(?<target>.+)"")?>(?<text>.+)</a>", RegexOptions.Compiled );
+		static readonly Regex clientLinkPattern = new Regex( @"<a +href=""[^""]+"" +pageid=""(?<pageid>\d+)""( +target=""(?<target>[^""]+)"")?>(?<text>.+?)</a>", RegexOptions.Compiled );
 
 		#endregion
 
