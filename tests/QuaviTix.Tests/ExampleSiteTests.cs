@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
@@ -190,6 +191,29 @@ namespace QuaviTix.Tests
             Edit(admin, "Dropped", "<p>Dropped text</p>").Submit("Delete");
             Assert.Contains("<p>Pending text</p>", admin.Get("wiki/").Html);
             Assert.DoesNotContain("Dropped", editor.Get("wiki/").Html);
+        }
+
+        private static string ResourceUrl(string text)
+        {
+            return WebUtility.HtmlDecode(Regex.Match(text, @"/WebResource\.axd\?[^""')\s]+").Value);
+        }
+
+        [Fact]
+        public void EditPageIncludesTheEditorFilesFromTheAssembly()
+        {
+            var browser = CreateSite(false).Submit("Edit");
+            string head = Regex.Match(browser.Html, "<head>.*?</head>", RegexOptions.Singleline).Value;
+            List<string> files = Regex.Matches(head, @"<link href=""[^""]+""|<script type=""text/javascript"" src=""[^""]+""")
+                .Cast<Match>().Select(m => ResourceUrl(m.Value)).ToList();
+            Assert.Equal(2, files.Count);
+
+            string css = browser.Get(files[0]).Html;
+            Assert.Contains(".cke_button__managedlink_icon", css);
+            Assert.Equal("image/png", browser.Get(ResourceUrl(css)).ContentType);
+
+            string urls = browser.Get(files[1]).Html;
+            Assert.Contains("window.CKEDITOR_GETURL", urls);
+            Assert.Contains("CKEDITOR.plugins.add('managedlink'", browser.Get(ResourceUrl(urls)).Html);
         }
     }
 }

@@ -32,6 +32,7 @@ namespace QuaviTix.Tests
 
         public HttpStatusCode Status { get; private set; }
         public string Html { get; private set; }
+        public string ContentType { get; private set; }
         public Uri Url { get; private set; }
 
         public WikiBrowser(string user = null)
@@ -120,6 +121,7 @@ namespace QuaviTix.Tests
                 Status = response.StatusCode;
                 Url = response.RequestMessage.RequestUri;
                 Html = response.Content.ReadAsStringAsync().Result;
+                ContentType = response.Content.Headers.ContentType.MediaType;
             }
             return this;
         }
