@@ -9,16 +9,16 @@ DB_NAME=${DB_NAME:-quavitix} DB_USER=${DB_USER:-quavitix} DB_PASSWORD=${DB_PASSW
 
 scripts/install-packages.sh postgresql
 
-as_postgres() {
-    if [ "$(id -u)" = 0 ]; then runuser -u postgres -- "$@"; else sudo -u postgres "$@"; fi
-}
+sudo=""
+[ "$(id -u)" = 0 ] || sudo=sudo
 
-read -r version cluster _ status _ < <(pg_lsclusters -h | head -n 1)
-if [ "$status" != online ]; then
-    if [ "$(id -u)" = 0 ]; then pg_ctlcluster "$version" "$cluster" start; else sudo pg_ctlcluster "$version" "$cluster" start; fi
+if [ -z "$(pg_lsclusters -h)" ]; then
+    $sudo pg_createcluster "$(ls /usr/lib/postgresql | sort -V | tail -n 1)" main
 fi
+read -r version cluster _ status _ < <(pg_lsclusters -h | head -n 1)
+[ "$status" = online ] || $sudo pg_ctlcluster "$version" "$cluster" start
 
-as_postgres psql -q -v ON_ERROR_STOP=1 <<SQL
+$sudo runuser -u postgres -- psql -q -v ON_ERROR_STOP=1 <<SQL
 DO \$\$ BEGIN
     IF NOT EXISTS (SELECT FROM pg_roles WHERE rolname = '$DB_USER') THEN
         CREATE ROLE $DB_USER LOGIN PASSWORD '$DB_PASSWORD';
