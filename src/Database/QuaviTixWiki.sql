@@ -380,11 +380,10 @@ DECLARE
     v_RevisionNumber integer;
 BEGIN
     DELETE FROM Revision WHERE PageID = i_PageID AND RevisionStatus = 'Pending';
-    IF i_Publish = 'N' AND (SELECT Publishable FROM Page WHERE PageID = i_PageID) = 'Y' THEN
-        RETURN QuaviTixWikiApi.AddRevision(i_PageID, i_Author, i_PageTitle, i_PageContent, 'Pending');
-    END IF;
     v_RevisionNumber := QuaviTixWikiApi.AddRevision(i_PageID, i_Author, i_PageTitle, i_PageContent, 'Pending');
-    PERFORM QuaviTixWikiApi.MakeCurrent(i_PageID, v_RevisionNumber);
+    IF i_Publish = 'Y' OR (SELECT Publishable FROM Page WHERE PageID = i_PageID) <> 'Y' THEN
+        PERFORM QuaviTixWikiApi.MakeCurrent(i_PageID, v_RevisionNumber);
+    END IF;
     RETURN v_RevisionNumber;
 END $$;
 
