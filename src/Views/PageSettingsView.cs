@@ -151,7 +151,11 @@ namespace QuaviTix.Wiki.Views
                         case RetentionUnit.None:
                             break;
                         default:
-                            measure = int.Parse(txtMeasure.Text);
+                            // not a number: nothing is saved and the settings stay shown
+                            if (!int.TryParse(txtMeasure.Text, out measure))
+                            {
+                                return;
+                            }
                             break;
                     }
                     viewModel.RetentionSettings.Unit = unit;

@@ -108,6 +108,10 @@ namespace QuaviTix.Tests
             Edit(browser, "Cancelled", "<p>Cancelled</p>", "Cancel");
             Assert.Equal("Edited", Title(browser.Get("wiki/")));
             Assert.DoesNotContain("Cancelled", browser.Html);
+
+            Edit(browser, "Marker", "<p>Typed {[link:9]}</p>");
+            Assert.Equal(HttpStatusCode.OK, browser.Status);
+            Assert.Contains("<p>Typed {[link:9]}</p>", browser.Html);
         }
 
         [Fact]
@@ -144,7 +148,11 @@ namespace QuaviTix.Tests
         {
             var admin = CreateSite(true, "admin");
 
-            admin.Submit("Settings").Submit("Save", "chkPublishable", "on", "ddlUnit", "Versions", "txtMeasure", "2");
+            admin.Submit("Settings").Submit("Save", "ddlUnit", "Versions", "txtMeasure", "two");
+            Assert.Equal(HttpStatusCode.OK, admin.Status);
+            Assert.Equal("Forever", admin.Field("ddlUnit"));
+
+            admin.Submit("Save", "chkPublishable", "on", "ddlUnit", "Versions", "txtMeasure", "2");
             admin.Submit("Settings");
             Assert.Equal("on", admin.Field("chkPublishable"));
             Assert.Equal("Versions", admin.Field("ddlUnit"));

@@ -57,7 +57,14 @@ namespace QuaviTix.Models.Wiki
                         int pageLinkKey = System.Convert.ToInt32(m.Groups[1].Value);
                         WikiPageLinkData link = (from pl in pageData.PageLinks
                                                  where pl.PageLinkKey == pageLinkKey
-                                                 select pl).First();
+                                                 select pl).FirstOrDefault();
+                        if (link == null)
+                        {
+                            // a marker without its link stays as text
+                            pageComponents.Add(new WikiPageText(curToken));
+                            continue;
+                        }
+
                         string url = link.IsManagedLink ? urlManager.GetVirtualUrl(link.LinkUrl) : link.LinkUrl;
                         pageComponents.Add(new WikiPageLink(pageLinkKey, link.DisplayText, url, link.Target));
                     }

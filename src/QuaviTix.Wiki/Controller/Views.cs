@@ -76,7 +76,14 @@ namespace QuaviTix.Wiki.Views
 					{
 						int pageLinkKey = Convert.ToInt32( match.Groups[1].Value );
 
-						link = content.Links.Where( pl => pl.PageLinkKey == pageLinkKey ).First();
+						link = content.Links.Where( pl => pl.PageLinkKey == pageLinkKey ).FirstOrDefault();
+
+						// a marker without its link (text typed as a marker) stays as it was written
+						if ( link == null )
+						{
+							hostControl.Controls.Add( new System.Web.UI.WebControls.Literal() { Text = part } );
+							continue;
+						}
 
 						linkControl = new HyperLink();
 
