@@ -124,7 +124,7 @@ namespace QuaviTix.Wiki.Views
         {
             HtmlTableRow row = new HtmlTableRow();
 
-            LinkButton lb = new LinkButton()
+            LinkButton viewButton = new LinkButton()
             {
                 Text = "View",
             };
@@ -132,17 +132,17 @@ namespace QuaviTix.Wiki.Views
             {
                 // if the row is for the current revision, call the
                 // event to return to the normal view
-                lb.Click += NormalViewButtonClick;
+                viewButton.Click += NormalViewButtonClick;
             }
             else
             {
                 // if the row is for a revision, store the revision number with
                 // the control and run events with the revision number when clicked
-                lb.CommandArgument = revisionData.RevisionNumber.ToString();
-                lb.Click += new EventHandler(lb_Click);
+                viewButton.CommandArgument = revisionData.RevisionNumber.ToString();
+                viewButton.Click += new EventHandler(ViewButton_Click);
             }
             HtmlTableCell first = new HtmlTableCell();
-            first.Controls.Add(lb);
+            first.Controls.Add(viewButton);
             row.Cells.Add(first);
 
             row.Cells.Add(new HtmlTableCell() { InnerText = revisionData.RevisionNumber.ToString() });
@@ -156,12 +156,12 @@ namespace QuaviTix.Wiki.Views
 
         #region Private Event Handlers
 
-        private void lb_Click(object sender, EventArgs e)
+        private void ViewButton_Click(object sender, EventArgs e)
         {
             if (ViewRevisionButtonClick != null)
             {
-                int rev = int.Parse(((LinkButton)sender).CommandArgument);
-                ViewRevisionButtonClick(this, new ViewRevisionEventArgs(rev));
+                int revisionNumber = int.Parse(((LinkButton)sender).CommandArgument);
+                ViewRevisionButtonClick(this, new ViewRevisionEventArgs(revisionNumber));
             }
         } 
         #endregion

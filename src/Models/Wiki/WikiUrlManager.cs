@@ -38,17 +38,17 @@ namespace QuaviTix.Models.Wiki
                 throw new UnreachableFolderException(this.baseFolder, fullPath);
             }
 
-            string temp = fullPath.Substring(0, this.baseFolder.Length);
-            if (this.baseFolder.ToUpper() == temp.ToUpper())
+            string path = fullPath.Substring(0, this.baseFolder.Length);
+            if (this.baseFolder.ToUpper() == path.ToUpper())
             {
-                temp = fullPath.Substring(this.baseFolder.Length);
+                path = fullPath.Substring(this.baseFolder.Length);
             }
             else
             {
                 throw new ArgumentException("The full path must be within the same folder hierarchy as the base folder.", "fullPath");
             }
 
-            return this.routes.GetVirtualPath(null, new RouteValueDictionary { { "path", temp } }).VirtualPath;
+            return this.routes.GetVirtualPath(null, new RouteValueDictionary { { "path", path } }).VirtualPath;
         }
     }
 }

@@ -205,7 +205,7 @@ namespace QuaviTix.Wiki
 
         #endregion
 
-        #region Properties
+        #region Private Methods
 
         private bool GetPermission(WikiPermissions permissionToGet)
         {

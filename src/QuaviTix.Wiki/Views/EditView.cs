@@ -70,19 +70,19 @@ namespace QuaviTix.Wiki.Views
         {
             TraceManager.BeginMethod(TraceComponent.EditView, "BuildControlTree");
 
-            Control cont = new Control();
+            Control layoutControl = new Control();
 
             ITemplate layout = this.controlSettings.EditLayoutTemplate ?? new WikiDefaultEditLayoutTemplate();
-            layout.InstantiateIn(cont);
+            layout.InstantiateIn(layoutControl);
 
-            Control contentPlaceHolder = WebUtilities.FindControlRecursive(cont, "contentPlaceHolder");
+            Control contentPlaceHolder = WebUtilities.FindControlRecursive(layoutControl, "contentPlaceHolder");
             if (contentPlaceHolder == null)
             {
                 string templateName = "edit template";
                 throw new MissingControlException("contentPlaceHolder", null, templateName);
             }
 
-            Control controlsPlaceHolder = WebUtilities.FindControlRecursive(cont, "controlsPlaceHolder");
+            Control controlsPlaceHolder = WebUtilities.FindControlRecursive(layoutControl, "controlsPlaceHolder");
             if (controlsPlaceHolder == null)
             {
                 string templateName = "edit template";
@@ -153,7 +153,7 @@ namespace QuaviTix.Wiki.Views
             }
 
             controls.Clear();
-            controls.Add(cont);
+            controls.Add(layoutControl);
 
 
             if (raiseEvents)
@@ -199,11 +199,11 @@ namespace QuaviTix.Wiki.Views
 
         protected virtual string GetEditableText(PageContent content)
         {
-            Control cont = new Control();
-            GetContentControls(content, cont, true);
+            Control container = new Control();
+            GetContentControls(content, container, true);
 
             StringBuilder html = new StringBuilder();
-            cont.RenderControl(new HtmlTextWriter(new StringWriter(html)));
+            container.RenderControl(new HtmlTextWriter(new StringWriter(html)));
 
             return html.ToString();
         }

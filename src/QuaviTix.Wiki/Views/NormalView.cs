@@ -41,19 +41,19 @@ namespace QuaviTix.Wiki.Views
         {
             TraceManager.BeginMethod(TraceComponent.NormalView, "BuildControlTree");
 
-            Control cont = new Control();
+            Control layoutControl = new Control();
 
             ITemplate layout = this.controlSettings.LayoutTemplate ?? new WikiDefaultLayoutTemplate();
-            layout.InstantiateIn(cont);
+            layout.InstantiateIn(layoutControl);
 
-            Control contentPlaceHolder = WebUtilities.FindControlRecursive(cont, "contentPlaceHolder");
+            Control contentPlaceHolder = WebUtilities.FindControlRecursive(layoutControl, "contentPlaceHolder");
             if (contentPlaceHolder == null)
             {
                 string templateName = "layout template";
                 throw new MissingControlException("contentPlaceHolder", null, templateName);
             }
 
-            Control controlsPlaceHolder = WebUtilities.FindControlRecursive(cont, "controlsPlaceHolder");
+            Control controlsPlaceHolder = WebUtilities.FindControlRecursive(layoutControl, "controlsPlaceHolder");
             if (controlsPlaceHolder == null)
             {
                 string templateName = "layout template";
@@ -74,7 +74,7 @@ namespace QuaviTix.Wiki.Views
             }
 
             controls.Clear();
-            controls.Add(cont);
+            controls.Add(layoutControl);
 
             if (raiseEvents)
                 this.controlSettings.OnTitleSet(this, new TitleSetEventArgs(content.Title));

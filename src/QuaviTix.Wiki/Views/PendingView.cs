@@ -43,12 +43,12 @@ namespace QuaviTix.Wiki.Views
 
             PageContent content = this.dataProvider.GetPageContentForPending(this.pageID);
 
-            Control cont = GetLayoutControls(content,
+            Control layoutControl = GetLayoutControls(content,
                 string.Format("You are viewing the pending revision of this page, written by {0}.", pageDetails.PendingRevisionAuthor),
                 GetAvailableOptions());
 
             controls.Clear();
-            controls.Add(cont);
+            controls.Add(layoutControl);
 
             if (raiseEvents)
                 this.controlSettings.OnTitleSet(this, new TitleSetEventArgs(content.Title));

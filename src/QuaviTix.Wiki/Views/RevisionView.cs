@@ -36,7 +36,7 @@ namespace QuaviTix.Wiki.Views
 
             PageContent content = this.dataProvider.GetPageContentForRevision(this.pageID, revisionNumber);
 
-            Control cont = GetLayoutControls(content,
+            Control layoutControl = GetLayoutControls(content,
                 string.Format("You are viewing revision {0} of this page.", revisionNumber),
                 new WikiControlButton[]
                 {
@@ -45,7 +45,7 @@ namespace QuaviTix.Wiki.Views
                 });
 
             controls.Clear();
-            controls.Add(cont);
+            controls.Add(layoutControl);
 
             if (raiseEvents)
                 this.controlSettings.OnTitleSet(this, new TitleSetEventArgs(content.Title));

@@ -150,14 +150,14 @@ can then edit through the web interface.
                 Text = "Site Creator:"
             });
 
-            TableCell control = new TableCell();
+            TableCell creatorCell = new TableCell();
             if (securityManager.IsUserAuthenticated)
             {
                 hdnCreator = new HiddenField();
                 hdnCreator.ID = CREATOR_HIDDEN_CONTROL_ID;
                 hdnCreator.Value = securityManager.CurrentUsername;
-                control.Controls.Add(hdnCreator);
-                control.Controls.Add(new Literal
+                creatorCell.Controls.Add(hdnCreator);
+                creatorCell.Controls.Add(new Literal
                 {
                     Text = securityManager.CurrentUsername
                 });
@@ -169,28 +169,28 @@ can then edit through the web interface.
                 RequiredFieldValidator validator = new RequiredFieldValidator();
                 validator.ControlToValidate = CREATOR_TEXT_CONTROL_ID;
                 validator.ValidationGroup = CREATE_VALIDATION_GROUP;
-                control.Controls.Add(txtCreator);
-                control.Controls.Add(validator);
+                creatorCell.Controls.Add(txtCreator);
+                creatorCell.Controls.Add(validator);
             }
 
-            creatorRow.Cells.Add(control);
+            creatorRow.Cells.Add(creatorCell);
             return creatorRow;
         }
 
         private TableRow GetSecurityEnabledRow()
         {
-            TableRow framework = new TableRow();
-            TableCell securityEnabled = new TableCell();
-            securityEnabled.ColumnSpan = 2;
-            securityEnabled.Style.Add(HtmlTextWriterStyle.TextAlign, "center");
+            TableRow securityEnabledRow = new TableRow();
+            TableCell securityEnabledCell = new TableCell();
+            securityEnabledCell.ColumnSpan = 2;
+            securityEnabledCell.Style.Add(HtmlTextWriterStyle.TextAlign, "center");
 
             chkSecurityEnabled = new CheckBox();
             chkSecurityEnabled.ID = SECURITY_ENABLED_CONTROL_ID;
             chkSecurityEnabled.Text = "Enable security on the new site";
-            securityEnabled.Controls.Add(chkSecurityEnabled);
+            securityEnabledCell.Controls.Add(chkSecurityEnabled);
 
-            framework.Cells.Add(securityEnabled);
-            return framework;
+            securityEnabledRow.Cells.Add(securityEnabledCell);
+            return securityEnabledRow;
         }
 
         private TableRow GetCreateButtonRow()

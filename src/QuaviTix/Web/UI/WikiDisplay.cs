@@ -97,7 +97,7 @@ namespace QuaviTix.Web.UI
 
             controlSettings = new WikiControlSettings();
             controlSettings.StatusChange += controlSettings_StatusChange;
-            controlSettings.IncludeResource += controlSettings_IncludeScriptResource;
+            controlSettings.IncludeResource += controlSettings_IncludeResource;
             controlSettings.TitleSet += controlSettings_TitleSet;
             controlSettings.Redirect += controlSettings_Redirect;
 
@@ -193,17 +193,17 @@ namespace QuaviTix.Web.UI
             TraceManager.EndMethod(TraceComponent.Display, "controlSettings_StatusChange");
         }
 
-        private void controlSettings_IncludeScriptResource(object sender, IncludeResourceEventArgs e)
+        private void controlSettings_IncludeResource(object sender, IncludeResourceEventArgs e)
         {
-            TraceManager.BeginMethod(TraceComponent.Display, "controlSettings_IncludeScriptResource");
+            TraceManager.BeginMethod(TraceComponent.Display, "controlSettings_IncludeResource");
             TraceManager.VariableValue(TraceComponent.Display, "IncludeType", e.IncludeType);
 
             switch (e.IncludeType)
             {
                 case IncludeType.ScriptFile:
-                    Literal l = new Literal();
-                    l.Text = "<script type=\"text/javascript\" src=\"" + this.Page.ClientScript.GetWebResourceUrl(typeof(WikiDisplay), e.Resource) + "\"></script>";
-                    this.Page.Header.Controls.Add(l);
+                    Literal script = new Literal();
+                    script.Text = "<script type=\"text/javascript\" src=\"" + this.Page.ClientScript.GetWebResourceUrl(typeof(WikiDisplay), e.Resource) + "\"></script>";
+                    this.Page.Header.Controls.Add(script);
                     break;
                 case IncludeType.ScriptBlock:
                     this.Page.ClientScript.RegisterClientScriptBlock(typeof(WikiDisplay), (includeNumber++).ToString(), e.Resource, true);
@@ -216,7 +216,7 @@ namespace QuaviTix.Web.UI
                     this.Page.Header.Controls.Add(css);
                     break;
             }
-            TraceManager.EndMethod(TraceComponent.Display, "controlSettings_IncludeScriptResource");
+            TraceManager.EndMethod(TraceComponent.Display, "controlSettings_IncludeResource");
         }
 
         private void controlSettings_TitleSet(object sender, TitleSetEventArgs e)
