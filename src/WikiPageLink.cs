@@ -39,11 +39,11 @@ namespace QuaviTix.Wiki {
         }
         
         public override bool Equals(object other) {
-            return (other is IWikiPageComponent && Equals(((IWikiPageComponent)(other))));
+            return other is IWikiPageComponent && Equals((IWikiPageComponent)other);
         }
         
         public bool Equals(IWikiPageComponent other) {
-            return ((object)(other) is WikiPageLink && Equals(((WikiPageLink)((object)(other)))));
+            return other is WikiPageLink && Equals((WikiPageLink)other);
         }
         
         public bool Equals(WikiPageLink other) {

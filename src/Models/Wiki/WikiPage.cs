@@ -45,7 +45,6 @@ namespace QuaviTix.Models.Wiki
             pageTitle = pageData.PageTitle;
 
             string[] tokens = splittingPattern.Split(pageData.PageContent);
-            pageComponents = new List<IWikiPageComponent>();
 
             foreach (string curToken in tokens)
             {

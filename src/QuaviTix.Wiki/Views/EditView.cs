@@ -78,15 +78,13 @@ namespace QuaviTix.Wiki.Views
             Control contentPlaceHolder = WebUtilities.FindControlRecursive(layoutControl, "contentPlaceHolder");
             if (contentPlaceHolder == null)
             {
-                string templateName = "edit template";
-                throw new MissingControlException("contentPlaceHolder", null, templateName);
+                throw new MissingControlException("contentPlaceHolder", null, "edit template");
             }
 
             Control controlsPlaceHolder = WebUtilities.FindControlRecursive(layoutControl, "controlsPlaceHolder");
             if (controlsPlaceHolder == null)
             {
-                string templateName = "edit template";
-                throw new MissingControlException("controlsPlaceHolder", null, templateName);
+                throw new MissingControlException("controlsPlaceHolder", null, "edit template");
             }
 
             var content = GetPageData();
@@ -269,9 +267,7 @@ namespace QuaviTix.Wiki.Views
 
             var any = false;
 
-            var availableLinksResult = GetAvailablePageLinks();
-
-            foreach (var link in availableLinksResult)
+            foreach (var link in GetAvailablePageLinks())
             {
                 any = true;
                 availablePageLinks.Append("\n\t['");

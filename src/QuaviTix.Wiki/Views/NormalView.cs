@@ -49,15 +49,13 @@ namespace QuaviTix.Wiki.Views
             Control contentPlaceHolder = WebUtilities.FindControlRecursive(layoutControl, "contentPlaceHolder");
             if (contentPlaceHolder == null)
             {
-                string templateName = "layout template";
-                throw new MissingControlException("contentPlaceHolder", null, templateName);
+                throw new MissingControlException("contentPlaceHolder", null, "layout template");
             }
 
             Control controlsPlaceHolder = WebUtilities.FindControlRecursive(layoutControl, "controlsPlaceHolder");
             if (controlsPlaceHolder == null)
             {
-                string templateName = "layout template";
-                throw new MissingControlException("controlsPlaceHolder", null, templateName);
+                throw new MissingControlException("controlsPlaceHolder", null, "layout template");
             }
 
             var content = this.dataProvider.GetPageContent(this.pageID);

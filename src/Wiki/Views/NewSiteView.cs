@@ -89,7 +89,7 @@ can then edit through the web interface.
         #region Private Methods
         private Table GenerateInformationTable()
         {
-            Table table = new Table
+            return new Table
             {
                 Rows =
                 {
@@ -100,13 +100,11 @@ can then edit through the web interface.
                     GetCreateButtonRow()
                 }
             };
-
-            return table;
         }
 
         private TableRow GetSiteNameRow()
         {
-            TableRow siteNameRow = new TableRow
+            return new TableRow
             {
                 Cells =
                 {
@@ -120,12 +118,11 @@ can then edit through the web interface.
                     }
                 }
             };
-            return siteNameRow;
         }
 
         private TableRow GetBaseFolderRow()
         {
-            TableRow baseFolderRow = new TableRow
+            return new TableRow
             {
                 Cells =
                 {
@@ -139,7 +136,6 @@ can then edit through the web interface.
                     }
                 }
             };
-            return baseFolderRow;
         }
 
         private TableRow GetCreatorRow()
