@@ -19,7 +19,7 @@ namespace QuaviTix.Common
 
         public String GetRouteUrl()
         {
-            return String.Format("{0}/{{*{1}}}", UrlPrefix, "path");
+            return String.Format("{0}/{{*{1}}}", UrlPrefix, Application.PATH_DATA_KEY);
         }
     }
 }

@@ -109,7 +109,7 @@ namespace QuaviTix.Wiki.Views
             cancelButton.ButtonControl.CausesValidation = false;
             cancelButton.ButtonControl.Click += CancelButtonClick;
             rootControl.Controls.Add(cancelButton.RootControl);
-            rootControl.Controls.Add(new Literal() { Text = "&nbsp;&nbsp;" });
+            rootControl.Controls.Add(new Literal() { Text = WikiController.BUTTON_SPACER });
 
             WikiControlButton saveButton = WikiControlButton.GetFromTemplate(controlSettings.ButtonTemplate);
             saveButton.ButtonControl.Text = "Save";
@@ -178,7 +178,7 @@ namespace QuaviTix.Wiki.Views
                 ddlUnit.Items.Add(name);
             }
             ddlUnit.SelectedValue = selectedUnit.ToString();
-            ddlUnit.Attributes.Add("onchange", "updateDisplay();");
+            ddlUnit.Attributes.Add("onchange", JAVASCRIPT_UPDATE_FUNCTION_NAME + "();");
             return ddlUnit;
         }
 

@@ -606,14 +606,14 @@ namespace QuaviTix.Wiki
 		void PageRevision_RevisionList_Click( Object sender, EventArgs e )
 		{
 			pageState.ChangePageMode( WikiPageMode.ViewRevisionList );
-			pageState.RevisionNumber = -1;
+			pageState.RevisionNumber = HEAD_REVISION;
 		}
 
 		void PageRevision_CloneToHead_Click( Object sender, EventArgs e )
 		{
 			dataProvider.CloneRevisionToHead( pageState.PageID, pageState.RevisionNumber, pageRequest.CurrentUsername );
 
-			pageState.RevisionNumber = -1;
+			pageState.RevisionNumber = HEAD_REVISION;
 			pageState.ChangePageMode( WikiPageMode.ViewPage );
 		}
 

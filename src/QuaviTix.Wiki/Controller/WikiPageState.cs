@@ -74,7 +74,7 @@ namespace QuaviTix.Wiki
 			bits = new BitArray( 3 );
 			IsInitialized = false;
 			PageMode = WikiPageMode.Unknown;
-			RevisionNumber = -1;
+			RevisionNumber = WikiController.HEAD_REVISION;
 		}
 
 		#endregion

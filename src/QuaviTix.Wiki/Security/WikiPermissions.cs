@@ -43,11 +43,11 @@ namespace QuaviTix.Wiki
         /// <summary>
         /// All folder-level options
         /// </summary>
-        FolderLevelPrivileges = 12,
+        FolderLevelPrivileges = CreatePage | CreateFolder,
         /// <summary>
         /// All page-level options
         /// </summary>
-        PageLevelPrivileges = 115,
+        PageLevelPrivileges = ViewPage | EditPage | EditPermissions | ManageRevisions | ManagePublishing,
         /// <summary>
         /// All options are granted
         /// </summary>

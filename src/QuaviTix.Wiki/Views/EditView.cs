@@ -75,16 +75,16 @@ namespace QuaviTix.Wiki.Views
             ITemplate layout = this.controlSettings.EditLayoutTemplate ?? new WikiDefaultEditLayoutTemplate();
             layout.InstantiateIn(layoutControl);
 
-            Control contentPlaceHolder = WebUtilities.FindControlRecursive(layoutControl, "contentPlaceHolder");
+            Control contentPlaceHolder = WebUtilities.FindControlRecursive(layoutControl, WikiController.CONTENT_CONTROL_ID);
             if (contentPlaceHolder == null)
             {
-                throw new MissingControlException("contentPlaceHolder", null, "edit template");
+                throw new MissingControlException(WikiController.CONTENT_CONTROL_ID, null, "edit template");
             }
 
-            Control controlsPlaceHolder = WebUtilities.FindControlRecursive(layoutControl, "controlsPlaceHolder");
+            Control controlsPlaceHolder = WebUtilities.FindControlRecursive(layoutControl, WikiController.CONTROLS_CONTROL_ID);
             if (controlsPlaceHolder == null)
             {
-                throw new MissingControlException("controlsPlaceHolder", null, "edit template");
+                throw new MissingControlException(WikiController.CONTROLS_CONTROL_ID, null, "edit template");
             }
 
             var content = GetPageData();
@@ -145,7 +145,7 @@ namespace QuaviTix.Wiki.Views
             for (int i = 0; i < options.Count; i++)
             {
                 if (i != 0)
-                    controlsPlaceHolder.Controls.Add(new Literal() { Text = "&nbsp;&nbsp;" });
+                    controlsPlaceHolder.Controls.Add(new Literal() { Text = WikiController.BUTTON_SPACER });
 
                 controlsPlaceHolder.Controls.Add(options[i].RootControl);
             }
@@ -158,8 +158,8 @@ namespace QuaviTix.Wiki.Views
             {
                 this.controlSettings.OnTitleSet(this, new TitleSetEventArgs(GetPageTitle(content)));
 
-                this.controlSettings.OnIncludeResource(this, new IncludeResourceEventArgs(IncludeType.Stylesheet, "QuaviTix.Resources.ManagedLink.css"));
-                this.controlSettings.OnIncludeResource(this, new IncludeResourceEventArgs(IncludeType.ScriptFile, "QuaviTix.Resources.ckeditor_urls.js"));
+                this.controlSettings.OnIncludeResource(this, new IncludeResourceEventArgs(IncludeType.Stylesheet, WikiController.MANAGED_LINK_CSS_FILE));
+                this.controlSettings.OnIncludeResource(this, new IncludeResourceEventArgs(IncludeType.ScriptFile, WikiController.CKEDITOR_URL_REDIRECT_FILE));
                 this.controlSettings.OnIncludeResource(this, new IncludeResourceEventArgs(IncludeType.ScriptBlock, GetAvailablePageLinksJSVariable()));
             }
 

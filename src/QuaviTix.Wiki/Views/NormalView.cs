@@ -46,16 +46,16 @@ namespace QuaviTix.Wiki.Views
             ITemplate layout = this.controlSettings.LayoutTemplate ?? new WikiDefaultLayoutTemplate();
             layout.InstantiateIn(layoutControl);
 
-            Control contentPlaceHolder = WebUtilities.FindControlRecursive(layoutControl, "contentPlaceHolder");
+            Control contentPlaceHolder = WebUtilities.FindControlRecursive(layoutControl, WikiController.CONTENT_CONTROL_ID);
             if (contentPlaceHolder == null)
             {
-                throw new MissingControlException("contentPlaceHolder", null, "layout template");
+                throw new MissingControlException(WikiController.CONTENT_CONTROL_ID, null, "layout template");
             }
 
-            Control controlsPlaceHolder = WebUtilities.FindControlRecursive(layoutControl, "controlsPlaceHolder");
+            Control controlsPlaceHolder = WebUtilities.FindControlRecursive(layoutControl, WikiController.CONTROLS_CONTROL_ID);
             if (controlsPlaceHolder == null)
             {
-                throw new MissingControlException("controlsPlaceHolder", null, "layout template");
+                throw new MissingControlException(WikiController.CONTROLS_CONTROL_ID, null, "layout template");
             }
 
             var content = this.dataProvider.GetPageContent(this.pageID);
@@ -66,7 +66,7 @@ namespace QuaviTix.Wiki.Views
             for (int i = 0; i < options.Count; i++)
             {
                 if (i != 0)
-                    controlsPlaceHolder.Controls.Add(new Literal() { Text = "&nbsp;&nbsp;" });
+                    controlsPlaceHolder.Controls.Add(new Literal() { Text = WikiController.BUTTON_SPACER });
 
                 controlsPlaceHolder.Controls.Add(options[i].RootControl);
             }

@@ -73,7 +73,7 @@ namespace QuaviTix.Wiki
             }
             TraceManager.EndMethod(TraceComponent.UrlManager, "GetVirtualUrl");
             
-            return this.routes.GetVirtualPath(null, new RouteValueDictionary { { "path", path } }).VirtualPath;
+            return this.routes.GetVirtualPath(null, new RouteValueDictionary { { Application.PATH_DATA_KEY, path } }).VirtualPath;
 		}
 	}
 }

@@ -33,7 +33,7 @@ namespace QuaviTix.Wiki.Views
         public NewSiteView(string siteName, string baseFolder, WikiControlSettings wikiControlSettings,
             IWikiDataProvider wikiDataProvider,
             IWikiSecurityManager wikiSecurityManager)
-            : base(-1, wikiControlSettings, wikiDataProvider)
+            : base(WikiController.IMPOSSIBLE_PAGE_ID, wikiControlSettings, wikiDataProvider)
         {
             if (wikiSecurityManager == null)
             {

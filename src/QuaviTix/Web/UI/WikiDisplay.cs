@@ -161,7 +161,7 @@ namespace QuaviTix.Web.UI
                     SiteName,
                     BaseFolder,
                     this.Page.User.Identity.Name,
-                    (string)this.Page.RouteData.Values["path"],
+                    (string)this.Page.RouteData.Values[Application.PATH_DATA_KEY],
                     this.Page.IsPostBack),
                 wikiPageState,
                 controlSettings,

@@ -28,10 +28,10 @@ namespace QuaviTix.Wiki.Templates
             ITemplate buttonTemplate = suppliedButtonTemplate ?? new WikiDefaultButtonTemplate();
             buttonTemplate.InstantiateIn(controlButtonRoot);
 
-            Control buttonControl = WebUtilities.FindControlRecursive(controlButtonRoot, "buttonControl");
+            Control buttonControl = WebUtilities.FindControlRecursive(controlButtonRoot, WikiController.BUTTON_CONTROL_ID);
             if (buttonControl == null || !(buttonControl is IButtonControl))
             {
-                throw new MissingControlException("buttonControl", typeof(IButtonControl), "button template");
+                throw new MissingControlException(WikiController.BUTTON_CONTROL_ID, typeof(IButtonControl), "button template");
             }
 
             buttonControl.ID = string.Empty;  // Prevents duplicate IDs from forming when the page is reloaded after an action.
