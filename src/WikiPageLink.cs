@@ -27,7 +27,7 @@ namespace QuaviTix.Wiki {
             PageLinkKey = pageLinkKey;
             DisplayText = displayText;
             LinkUrl = linkUrl;
-            Target = (target != null ? target : String.Empty);
+            Target = target != null ? target : String.Empty;
         }
         
         public Control GetControl() {
@@ -47,12 +47,12 @@ namespace QuaviTix.Wiki {
         }
         
         public bool Equals(WikiPageLink other) {
-            if ((other == null)) {
+            if (other == null) {
                 return false;
             }
-            return (((PageLinkKey == other.PageLinkKey) 
-                        && (DisplayText.Equals(other.DisplayText) 
-                        && (LinkUrl.Equals(other.LinkUrl) && Target.Equals(other.Target)))));
+            return PageLinkKey == other.PageLinkKey
+                        && DisplayText.Equals(other.DisplayText)
+                        && LinkUrl.Equals(other.LinkUrl) && Target.Equals(other.Target);
         }
     }
 }

@@ -2,7 +2,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using QuaviTix.Common;
 using QuaviTix.Common.Exceptions;
-using QuaviTix.Wiki.Templates;
 
 namespace QuaviTix.Wiki.Templates
 {
