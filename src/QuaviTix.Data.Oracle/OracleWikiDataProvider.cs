@@ -549,7 +549,7 @@ namespace QuaviTix.Data.Oracle
 
         public PageContent GetPageContentForPending(int pageID)
         {
-            TraceManager.BeginMethod(TraceComponent.DataProvider, "GetPageContent");
+            TraceManager.BeginMethod(TraceComponent.DataProvider, "GetPageContentForPending");
 
             PageContent content = GetPageContentInternal(pageID, -2);
 
@@ -558,7 +558,7 @@ namespace QuaviTix.Data.Oracle
                 throw new PageNotFoundException(pageID);
             }
 
-            TraceManager.EndMethod(TraceComponent.DataProvider, "GetPageContent");
+            TraceManager.EndMethod(TraceComponent.DataProvider, "GetPageContentForPending");
             return content;
         }
 

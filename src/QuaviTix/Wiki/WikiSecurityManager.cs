@@ -277,7 +277,7 @@ namespace QuaviTix.Wiki
         /// current username; otherwise, false.</returns>
         public bool IsSameUser(string username)
         {
-            TraceManager.BeginMethod(TraceComponent.SecurityManager, "");
+            TraceManager.BeginMethod(TraceComponent.SecurityManager, "IsSameUser");
             bool result;
 
             try
@@ -288,7 +288,7 @@ namespace QuaviTix.Wiki
             {
                 throw new ArgumentNullException("Username parameter was null", ex);
             }
-            TraceManager.EndMethod(TraceComponent.SecurityManager, "");
+            TraceManager.EndMethod(TraceComponent.SecurityManager, "IsSameUser");
 
             return result;
         }
