@@ -178,28 +178,30 @@ namespace QuaviTix.Data.Oracle
             using (OracleConnection connection = GetConnection())
             {
                 connection.Open();
-                OracleDataReader reader = GetCursorFunctionReader(
+                using (OracleDataReader reader = GetCursorFunctionReader(
                     connection,
                     QUERY_SYNONYM + ".FindWikiPage",
                     new QueryParameter[] {
                     new QueryParameter("i_SiteName", siteName),
                     new QueryParameter("i_Folder", folder),
-                    new QueryParameter("i_PageName", pageName) });
-                if (reader.Read())
+                    new QueryParameter("i_PageName", pageName) }))
                 {
-                    int pageID = reader["pageID"].As<int>(-1);
-                    if (pageID != -1)
+                    if (reader.Read())
                     {
-                        lookup = new PageLookup(pageID, LoadPageDetails(reader));
+                        int pageID = reader["pageID"].As<int>(-1);
+                        if (pageID != -1)
+                        {
+                            lookup = new PageLookup(pageID, LoadPageDetails(reader));
+                        }
+                        else
+                        {
+                            lookup = PageLookup.PageNotFoundLookup;
+                        }
                     }
                     else
                     {
-                        lookup = PageLookup.PageNotFoundLookup;
+                        lookup = PageLookup.SiteNotFoundLookup;
                     }
-                }
-                else
-                {
-                    lookup = PageLookup.SiteNotFoundLookup;
                 }
             }
             TraceManager.EndMethod(TraceComponent.DataProvider, "LookupPage");
@@ -214,18 +216,19 @@ namespace QuaviTix.Data.Oracle
             using (OracleConnection connection = GetConnection())
             {
                 connection.Open();
-                OracleDataReader reader = GetCursorFunctionReader(
+                using (OracleDataReader reader = GetCursorFunctionReader(
                     connection,
                 QUERY_SYNONYM + ".GetPageFolder",
-                    new QueryParameter[] { new QueryParameter("i_PageID", pageID) });
-
-                if (reader.Read())
+                    new QueryParameter[] { new QueryParameter("i_PageID", pageID) }))
                 {
-                    folderID = reader["folderID"].As<int>();
-                }
-                else
-                {
-                    throw new PageNotFoundException(pageID);
+                    if (reader.Read())
+                    {
+                        folderID = reader["folderID"].As<int>();
+                    }
+                    else
+                    {
+                        throw new PageNotFoundException(pageID);
+                    }
                 }
             }
             TraceManager.EndMethod(TraceComponent.DataProvider, "GetPageFolder");
@@ -241,18 +244,19 @@ namespace QuaviTix.Data.Oracle
             using (OracleConnection connection = GetConnection())
             {
                 connection.Open();
-                OracleDataReader reader = GetCursorFunctionReader(
+                using (OracleDataReader reader = GetCursorFunctionReader(
                     connection,
                     QUERY_SYNONYM + ".GetPageDetails",
-                    new QueryParameter[] { new QueryParameter("i_PageID", pageID) });
-
-                if (reader.Read())
+                    new QueryParameter[] { new QueryParameter("i_PageID", pageID) }))
                 {
-                    details = LoadPageDetails(reader);
-                }
-                else
-                {
-                    throw new PageNotFoundException(pageID);
+                    if (reader.Read())
+                    {
+                        details = LoadPageDetails(reader);
+                    }
+                    else
+                    {
+                        throw new PageNotFoundException(pageID);
+                    }
                 }
             }
             TraceManager.EndMethod(TraceComponent.DataProvider, "GetPageDetails");
@@ -268,18 +272,19 @@ namespace QuaviTix.Data.Oracle
             using (OracleConnection connection = GetConnection())
             {
                 connection.Open();
-                OracleDataReader reader = GetCursorFunctionReader(
+                using (OracleDataReader reader = GetCursorFunctionReader(
                     connection,
                     QUERY_SYNONYM + ".GetPageTitle",
-                    new QueryParameter[] { new QueryParameter("i_PageID", pageID) });
-
-                if (reader.Read())
+                    new QueryParameter[] { new QueryParameter("i_PageID", pageID) }))
                 {
-                    title = reader["pageTitle"].As<string>();
-                }
-                else
-                {
-                    throw new PageNotFoundException(pageID);
+                    if (reader.Read())
+                    {
+                        title = reader["pageTitle"].As<string>();
+                    }
+                    else
+                    {
+                        throw new PageNotFoundException(pageID);
+                    }
                 }
             }
             TraceManager.EndMethod(TraceComponent.DataProvider, "GetPageTitle");
@@ -310,26 +315,27 @@ namespace QuaviTix.Data.Oracle
             using (OracleConnection connection = GetConnection())
             {
                 connection.Open();
-                OracleDataReader reader = GetCursorFunctionReader(
+                using (OracleDataReader reader = GetCursorFunctionReader(
                     connection,
                     QUERY_SYNONYM + ".GetFolderPermissions",
-                    new QueryParameter[] { new QueryParameter("i_FolderID", folderID) });
-
-                if (reader.HasRows)
+                    new QueryParameter[] { new QueryParameter("i_FolderID", folderID) }))
                 {
-                    reader.Read();
-                    permissions = new PermissionSet(reader["permissionSetID"].As<int>());
-
-                    do
+                    if (reader.HasRows)
                     {
-                        RolePrivileges rolePrivileges = permissions.AddRole(reader["roleName"].As<string>());
+                        reader.Read();
+                        permissions = new PermissionSet(reader["permissionSetID"].As<int>());
 
-                        LoadRolePrivileges(reader, rolePrivileges);
-                    } while (reader.Read());
-                }
-                else
-                {
-                    throw new InvalidDataStateException("GetFolderPermissions");
+                        do
+                        {
+                            RolePrivileges rolePrivileges = permissions.AddRole(reader["roleName"].As<string>());
+
+                            LoadRolePrivileges(reader, rolePrivileges);
+                        } while (reader.Read());
+                    }
+                    else
+                    {
+                        throw new InvalidDataStateException("GetFolderPermissions");
+                    }
                 }
             }
             TraceManager.EndMethod(TraceComponent.DataProvider, "GetFolderPermissions");
@@ -345,26 +351,27 @@ namespace QuaviTix.Data.Oracle
             using (OracleConnection connection = GetConnection())
             {
                 connection.Open();
-                OracleDataReader reader = GetCursorFunctionReader(
+                using (OracleDataReader reader = GetCursorFunctionReader(
                     connection,
                     QUERY_SYNONYM + ".GetFolderPermissionsForPage",
-                    new QueryParameter[] { new QueryParameter("i_PageID", pageID) });
-
-                if (reader.HasRows)
+                    new QueryParameter[] { new QueryParameter("i_PageID", pageID) }))
                 {
-                    reader.Read();
-                    permissions = new PermissionSet(reader["permissionSetID"].As<int>());
-
-                    do
+                    if (reader.HasRows)
                     {
-                        RolePrivileges rolePrivileges = permissions.AddRole(reader["roleName"].As<string>());
+                        reader.Read();
+                        permissions = new PermissionSet(reader["permissionSetID"].As<int>());
 
-                        LoadRolePrivileges(reader, rolePrivileges);
-                    } while (reader.Read());
-                }
-                else
-                {
-                    throw new InvalidDataStateException("GetFolderPermissionsForPage");
+                        do
+                        {
+                            RolePrivileges rolePrivileges = permissions.AddRole(reader["roleName"].As<string>());
+
+                            LoadRolePrivileges(reader, rolePrivileges);
+                        } while (reader.Read());
+                    }
+                    else
+                    {
+                        throw new InvalidDataStateException("GetFolderPermissionsForPage");
+                    }
                 }
             }
             TraceManager.EndMethod(TraceComponent.DataProvider, "GetFolderPermissionsForPage");
@@ -381,14 +388,15 @@ namespace QuaviTix.Data.Oracle
             using (OracleConnection connection = GetConnection())
             {
                 connection.Open();
-                OracleDataReader reader = GetCursorFunctionReader(
+                using (OracleDataReader reader = GetCursorFunctionReader(
                     connection,
                     QUERY_SYNONYM + ".GetPagesInFolder",
-                    new QueryParameter[] { new QueryParameter("i_FolderID", folderID) });
-
-                while (reader.Read())
+                    new QueryParameter[] { new QueryParameter("i_FolderID", folderID) }))
                 {
-                    pages.Add(LoadPageInformation(reader));
+                    while (reader.Read())
+                    {
+                        pages.Add(LoadPageInformation(reader));
+                    }
                 }
             }
 
@@ -412,16 +420,17 @@ namespace QuaviTix.Data.Oracle
                     permissions,
                     !pageSpecificPermissions);
 
-                OracleDataReader reader = GetCursorFunctionReader(
+                using (OracleDataReader reader = GetCursorFunctionReader(
                     connection,
                     QUERY_SYNONYM + ".GetPagePermissionTree",
-                    new QueryParameter[] { new QueryParameter("i_PageID", pageID) });
-
-                while (reader.Read())
+                    new QueryParameter[] { new QueryParameter("i_PageID", pageID) }))
                 {
-                    data.Hierarchy.Add(new ObjectPermissionSet(
-                        reader["name"].As<string>(),
-                        reader["permissionSetID"].As<int>(0)));
+                    while (reader.Read())
+                    {
+                        data.Hierarchy.Add(new ObjectPermissionSet(
+                            reader["name"].As<string>(),
+                            reader["permissionSetID"].As<int>(0)));
+                    }
                 }
             }
             TraceManager.EndMethod(TraceComponent.DataProvider, "GetEditPermissions");
@@ -586,26 +595,27 @@ namespace QuaviTix.Data.Oracle
             using (OracleConnection connection = GetConnection())
             {
                 connection.Open();
-                OracleDataReader reader = GetCursorFunctionReader(
+                using (OracleDataReader reader = GetCursorFunctionReader(
                     connection,
                     QUERY_SYNONYM + ".GetAvailablePageLinks",
                     new QueryParameter[] {
                     new QueryParameter("i_Folder", folder),
-                    new QueryParameter("i_PageID", pageID) });
-
-                while (reader.Read())
+                    new QueryParameter("i_PageID", pageID) }))
                 {
-                    int pageIDForLink = reader["pageID"].As<int>();
-
-                    if (removeSuppliedPage && pageIDForLink == pageID)
+                    while (reader.Read())
                     {
-                        continue;
+                        int pageIDForLink = reader["pageID"].As<int>();
+
+                        if (removeSuppliedPage && pageIDForLink == pageID)
+                        {
+                            continue;
+                        }
+
+                        availableLinks.Add(new AvailablePageLink(
+                            pageIDForLink,
+                            reader["pageTitle"].As<string>()));
+
                     }
-
-                    availableLinks.Add(new AvailablePageLink(
-                        pageIDForLink,
-                        reader["pageTitle"].As<string>()));
-
                 }
             }
             TraceManager.EndMethod(TraceComponent.DataProvider, "GetAvailablePageLinks");
@@ -669,22 +679,23 @@ namespace QuaviTix.Data.Oracle
             using (OracleConnection connection = GetConnection())
             {
                 connection.Open();
-                OracleDataReader reader = GetCursorFunctionReader(
+                using (OracleDataReader reader = GetCursorFunctionReader(
                     connection,
                     QUERY_SYNONYM + ".GetPageRevisionList",
-                    new QueryParameter[] { new QueryParameter("i_PageID", pageID) });
-
-                while (reader.Read())
+                    new QueryParameter[] { new QueryParameter("i_PageID", pageID) }))
                 {
-                    revisions.Add(new PageInformation(
-                        pageID,
-                        reader["pageName"].As<string>(),
-                        reader["pageTitle"].As<string>(),
-                        reader["revisionNumber"].As<int>(),
-                        reader["revisionDate"].As<DateTime>(),
-                        reader["revisionAuthor"].As<string>(),
-                        true,
-                        reader["revisionStatus"].As<string>()));
+                    while (reader.Read())
+                    {
+                        revisions.Add(new PageInformation(
+                            pageID,
+                            reader["pageName"].As<string>(),
+                            reader["pageTitle"].As<string>(),
+                            reader["revisionNumber"].As<int>(),
+                            reader["revisionDate"].As<DateTime>(),
+                            reader["revisionAuthor"].As<string>(),
+                            true,
+                            reader["revisionStatus"].As<string>()));
+                    }
                 }
             }
             TraceManager.EndMethod(TraceComponent.DataProvider, "GetPageRevisionList");
@@ -700,23 +711,24 @@ namespace QuaviTix.Data.Oracle
             using (OracleConnection connection = GetConnection())
             {
                 connection.Open();
-                OracleDataReader reader = GetCursorFunctionReader(
+                using (OracleDataReader reader = GetCursorFunctionReader(
                     connection,
                     QUERY_SYNONYM + ".GetRetentionSettings",
-                    new QueryParameter[] { new QueryParameter("i_PageID", pageID) });
-
-                if (reader.Read())
+                    new QueryParameter[] { new QueryParameter("i_PageID", pageID) }))
                 {
-                    retentionSettings = new RetentionSettings(
-                        pageID,
-                        (RetentionUnit)Enum.Parse(
-                            typeof(RetentionUnit),
-                            reader["retentionUnit"].As<string>("None")),
-                        reader["retentionMeasure"].As<int>(0));
-                }
-                else
-                {
-                    throw new PageNotFoundException(pageID);
+                    if (reader.Read())
+                    {
+                        retentionSettings = new RetentionSettings(
+                            pageID,
+                            (RetentionUnit)Enum.Parse(
+                                typeof(RetentionUnit),
+                                reader["retentionUnit"].As<string>("None")),
+                            reader["retentionMeasure"].As<int>(0));
+                    }
+                    else
+                    {
+                        throw new PageNotFoundException(pageID);
+                    }
                 }
             }
 
@@ -765,19 +777,20 @@ namespace QuaviTix.Data.Oracle
             using (OracleConnection connection = GetConnection())
             {
                 connection.Open();
-                OracleDataReader reader = GetCursorFunctionReader(
+                using (OracleDataReader reader = GetCursorFunctionReader(
                     connection,
                     QUERY_SYNONYM + ".GetPublicationSettings",
-                    new QueryParameter[] { new QueryParameter("i_PageID", pageID) });
-
-                if (reader.Read())
+                    new QueryParameter[] { new QueryParameter("i_PageID", pageID) }))
                 {
-                    publicationSettings = new PublicationSettings(
-                        reader["publishable"].Equals("Y"));
-                }
-                else
-                {
-                    throw new PageNotFoundException(pageID);
+                    if (reader.Read())
+                    {
+                        publicationSettings = new PublicationSettings(
+                            reader["publishable"].Equals("Y"));
+                    }
+                    else
+                    {
+                        throw new PageNotFoundException(pageID);
+                    }
                 }
             }
 
@@ -917,35 +930,37 @@ namespace QuaviTix.Data.Oracle
             {
                 connection.Open();
 
-                OracleDataReader reader = GetCursorFunctionReader(
+                using (OracleDataReader reader = GetCursorFunctionReader(
                     connection,
                     contentQueryName,
-                    contentParameters);
-
-                if (reader.HasRows)
+                    contentParameters))
                 {
-                    reader.Read();
-
-                    string pageTitle = reader["pageTitle"].As<string>();
-                    string pageContent = reader["pageContent"].As<string>();
-
-                    reader = GetCursorFunctionReader(connection, linksQueryName, linkParameters);
-
-                    List<InternalPageLink> links = new List<InternalPageLink>();
-                    while (reader.Read())
+                    if (reader.HasRows)
                     {
-                        links.Add(new InternalPageLink(
-                            reader["linkPageID"].As<int>(),
-                            reader["pageLinkKey"].As<int>(),
-                            reader["linkUrl"].As<string>(),
-                            reader["displayText"].As<string>(),
-                            reader["target"].As<string>(string.Empty)));
-                    }
+                        reader.Read();
 
-                    content = new PageContent(
-                        pageTitle,
-                        pageContent,
-                        links);
+                        string pageTitle = reader["pageTitle"].As<string>();
+                        string pageContent = reader["pageContent"].As<string>();
+
+                        List<InternalPageLink> links = new List<InternalPageLink>();
+                        using (OracleDataReader linksReader = GetCursorFunctionReader(connection, linksQueryName, linkParameters))
+                        {
+                            while (linksReader.Read())
+                            {
+                                links.Add(new InternalPageLink(
+                                    linksReader["linkPageID"].As<int>(),
+                                    linksReader["pageLinkKey"].As<int>(),
+                                    linksReader["linkUrl"].As<string>(),
+                                    linksReader["displayText"].As<string>(),
+                                    linksReader["target"].As<string>(string.Empty)));
+                            }
+                        }
+
+                        content = new PageContent(
+                            pageTitle,
+                            pageContent,
+                            links);
+                    }
                 }
             }
             TraceManager.EndMethod(TraceComponent.DataProvider, "GetPageContentInternal");
@@ -957,28 +972,29 @@ namespace QuaviTix.Data.Oracle
         {
             TraceManager.BeginMethod(TraceComponent.DataProvider, "GetPagePermissionsInternal");
 
-            OracleDataReader reader = GetCursorFunctionReader(
+            PermissionSet permissions;
+            using (OracleDataReader reader = GetCursorFunctionReader(
                     connection,
                     QUERY_SYNONYM + ".GetPagePermissions",
-                    new QueryParameter[] { new QueryParameter("i_PageID", pageID) });
-
-            PermissionSet permissions;
-            if (reader.HasRows)
+                    new QueryParameter[] { new QueryParameter("i_PageID", pageID) }))
             {
-                reader.Read();
-                permissions = new PermissionSet(reader["permissionSetID"].As<int>());
-                pageSpecificPermissions = reader["pageSpecific"].Equals("Y");
-
-                do
+                if (reader.HasRows)
                 {
-                    RolePrivileges rolePrivileges = permissions.AddRole(reader["roleName"].As<string>());
+                    reader.Read();
+                    permissions = new PermissionSet(reader["permissionSetID"].As<int>());
+                    pageSpecificPermissions = reader["pageSpecific"].Equals("Y");
 
-                    LoadRolePrivileges(reader, rolePrivileges);
-                } while (reader.Read());
-            }
-            else
-            {
-                throw new InvalidDataStateException("GetPagePermissions");
+                    do
+                    {
+                        RolePrivileges rolePrivileges = permissions.AddRole(reader["roleName"].As<string>());
+
+                        LoadRolePrivileges(reader, rolePrivileges);
+                    } while (reader.Read());
+                }
+                else
+                {
+                    throw new InvalidDataStateException("GetPagePermissions");
+                }
             }
 
             TraceManager.EndMethod(TraceComponent.DataProvider, "GetPagePermissionsInternal");
@@ -1002,22 +1018,24 @@ namespace QuaviTix.Data.Oracle
         {
             TraceManager.BeginMethod(TraceComponent.DataProvider, "GetCursorFunctionReader");
 
-            OracleCommand command = connection.CreateCommand();
-            command.BindByName = true;
-            command.CommandText = query;
-            TraceManager.WriteFormat(TraceComponent.DataProvider, System.Diagnostics.TraceLevel.Info, "CommandText: {0}", command.CommandText);
-
-            command.CommandType = System.Data.CommandType.StoredProcedure;
-            foreach (QueryParameter parameter in parameters)
+            using (OracleCommand command = connection.CreateCommand())
             {
-                command.Parameters.Add(parameter.Name, parameter.Value);
-                TraceManager.ParameterValue(TraceComponent.DataProvider, parameter.Name, parameter.Value);
+                command.BindByName = true;
+                command.CommandText = query;
+                TraceManager.WriteFormat(TraceComponent.DataProvider, System.Diagnostics.TraceLevel.Info, "CommandText: {0}", command.CommandText);
+
+                command.CommandType = System.Data.CommandType.StoredProcedure;
+                foreach (QueryParameter parameter in parameters)
+                {
+                    command.Parameters.Add(parameter.Name, parameter.Value);
+                    TraceManager.ParameterValue(TraceComponent.DataProvider, parameter.Name, parameter.Value);
+                }
+                command.Parameters.Add("returnCursor", OracleDbType.RefCursor, System.Data.ParameterDirection.ReturnValue);
+
+                TraceManager.EndMethod(TraceComponent.DataProvider, "GetCursorFunctionReader");
+
+                return command.ExecuteReader();
             }
-            command.Parameters.Add("returnCursor", OracleDbType.RefCursor, System.Data.ParameterDirection.ReturnValue);
-
-            TraceManager.EndMethod(TraceComponent.DataProvider, "GetCursorFunctionReader");
-
-            return command.ExecuteReader();
         }
 
         /// <summary>
@@ -1032,30 +1050,32 @@ namespace QuaviTix.Data.Oracle
         {
             TraceManager.BeginMethod(TraceComponent.DataProvider, "ExecuteFunctionWithReturnID");
 
-            OracleCommand command = connection.CreateCommand();
-            command.BindByName = true;
-            command.CommandText = function;
-            TraceManager.WriteFormat(TraceComponent.DataProvider, System.Diagnostics.TraceLevel.Info, "CommandText: {0}", command.CommandText);
-
-            command.CommandType = System.Data.CommandType.StoredProcedure;
-            foreach (QueryParameter parameter in parameters)
+            using (OracleCommand command = connection.CreateCommand())
             {
-                command.Parameters.Add(
-                    parameter.Name, parameter.Value);
+                command.BindByName = true;
+                command.CommandText = function;
+                TraceManager.WriteFormat(TraceComponent.DataProvider, System.Diagnostics.TraceLevel.Info, "CommandText: {0}", command.CommandText);
 
-                TraceManager.ParameterValue(TraceComponent.DataProvider, parameter.Name, parameter.Value);
+                command.CommandType = System.Data.CommandType.StoredProcedure;
+                foreach (QueryParameter parameter in parameters)
+                {
+                    command.Parameters.Add(
+                        parameter.Name, parameter.Value);
+
+                    TraceManager.ParameterValue(TraceComponent.DataProvider, parameter.Name, parameter.Value);
+                }
+
+                OracleParameter returnValue = new OracleParameter(
+                    "returnValue", OracleDbType.Int32, System.Data.ParameterDirection.ReturnValue);
+                command.Parameters.Add(returnValue);
+
+                command.ExecuteNonQuery();
+
+                int returnID = returnValue.Value.As<int>();
+                TraceManager.VariableValue(TraceComponent.DataProvider, "returnID", returnID);
+                TraceManager.EndMethod(TraceComponent.DataProvider, "ExecuteFunctionWithReturnID");
+                return returnID;
             }
-
-            OracleParameter returnValue = new OracleParameter(
-                "returnValue", OracleDbType.Int32, System.Data.ParameterDirection.ReturnValue);
-            command.Parameters.Add(returnValue);
-
-            command.ExecuteNonQuery();
-
-            int returnID = returnValue.Value.As<int>();
-            TraceManager.VariableValue(TraceComponent.DataProvider, "returnID", returnID);
-            TraceManager.EndMethod(TraceComponent.DataProvider, "ExecuteFunctionWithReturnID");
-            return returnID;
         }
 
         /// <summary>
@@ -1068,19 +1088,21 @@ namespace QuaviTix.Data.Oracle
         {
             TraceManager.BeginMethod(TraceComponent.DataProvider, "ExecuteProcedure");
 
-            OracleCommand command = connection.CreateCommand();
-            command.BindByName = true;
-            command.CommandText = procedure;
-            TraceManager.WriteFormat(TraceComponent.DataProvider, System.Diagnostics.TraceLevel.Info, "CommandText: {0}", command.CommandText);
-
-            command.CommandType = System.Data.CommandType.StoredProcedure;
-            foreach (QueryParameter parameter in parameters)
+            using (OracleCommand command = connection.CreateCommand())
             {
-                command.Parameters.Add(parameter.Name, parameter.Value);
-                TraceManager.ParameterValue(TraceComponent.DataProvider, parameter.Name, parameter.Value);
-            }
+                command.BindByName = true;
+                command.CommandText = procedure;
+                TraceManager.WriteFormat(TraceComponent.DataProvider, System.Diagnostics.TraceLevel.Info, "CommandText: {0}", command.CommandText);
 
-            command.ExecuteNonQuery();
+                command.CommandType = System.Data.CommandType.StoredProcedure;
+                foreach (QueryParameter parameter in parameters)
+                {
+                    command.Parameters.Add(parameter.Name, parameter.Value);
+                    TraceManager.ParameterValue(TraceComponent.DataProvider, parameter.Name, parameter.Value);
+                }
+
+                command.ExecuteNonQuery();
+            }
             TraceManager.EndMethod(TraceComponent.DataProvider, "ExecuteProcedure");
         }
 

@@ -109,7 +109,7 @@ namespace Oracle.DataAccess.Client
         }
     }
 
-    public sealed class OracleCommand
+    public sealed class OracleCommand : IDisposable
     {
         private OracleConnection connection;
 
@@ -153,6 +153,13 @@ namespace Oracle.DataAccess.Client
             }
         }
 
+        /// <summary>
+        /// Nothing to release: each call's Npgsql command is disposed as soon as it has run.
+        /// </summary>
+        public void Dispose()
+        {
+        }
+
         private NpgsqlCommand CreateFunctionCall()
         {
             if (CommandType != CommandType.StoredProcedure)
@@ -176,11 +183,12 @@ namespace Oracle.DataAccess.Client
     /// The rows of a function's result, read to the end when the function runs, so that a connection can
     /// run another command while this reader is still in use. Columns are found without regard to case.
     /// </summary>
-    public sealed class OracleDataReader
+    public sealed class OracleDataReader : IDisposable
     {
         private Dictionary<string, int> ordinals = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
         private List<object[]> rows = new List<object[]>();
         private int current = -1;
+        private bool closed;
 
         internal OracleDataReader(DbDataReader reader)
         {
@@ -207,7 +215,18 @@ namespace Oracle.DataAccess.Client
 
         public bool Read()
         {
+            if (closed)
+                throw new InvalidOperationException("The reader is closed.");
+
             return ++current < rows.Count;
+        }
+
+        /// <summary>
+        /// Closes the reader: as in ODP.NET, it can't be read once it is disposed.
+        /// </summary>
+        public void Dispose()
+        {
+            closed = true;
         }
     }
 }
